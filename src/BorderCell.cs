@@ -9,8 +9,8 @@ namespace BlackBoxWPF
     public enum BorderCellStates
     {
         None,
-        GoodShot,
-        BadShot
+        CorrectShot,
+        IncorrectShot
     }
 
     public class BorderCell : Button

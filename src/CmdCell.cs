@@ -9,8 +9,8 @@ namespace BlackBoxWPF
     public enum CmdCellStates
     {
         NeedMoreBalls,
-        AllBallsGood,
-        AllBallsBad,
+        AllCorrect,
+        SomeIncorrect,
         FinishSad,
         FinishSmile,
     }
