@@ -166,7 +166,10 @@ namespace BlackBoxWPF
                 }
                 // Looks one step ahead: balls on both front diagonals reverse the beam, one ball
                 // turns it away from that ball, e.g. moving right with a ball above-right turns
-                // the beam downward (dy = 1).
+                // the beam downward (dy = 1). A ball straight ahead absorbs the beam on the next
+                // step before any turn, as at the entry cell.
+                if (BallExists(bp.x + dx, bp.y + dy))
+                    continue;
                 if (dx != 0)
                 {
                     if (BallExists(bp.x + dx, bp.y - 1) && BallExists(bp.x + dx, bp.y + 1))

@@ -34,6 +34,9 @@ public class BlackBoxCoreTests
         BlackBoxCore.FireResult inside = Box((2, 3)).Fire(2, 5);
         Assert.Equal((-1, -1), Exit(inside));
         Assert.Equal((2, 3), (inside.points.Last().x, inside.points.Last().y));
+
+        // As at the entry cell, a ball straight ahead wins over a ball on a front diagonal.
+        Assert.Equal((-1, -1), Exit(Box((3, 2), (3, 1)).Fire(-1, 2)));
     }
 
     [Fact]
