@@ -19,13 +19,14 @@ public class LocalizationResourceTests
         return reader.Cast<DictionaryEntry>().ToDictionary(e => (string)e.Key, e => (string)e.Value);
     }
 
-    static string Code => Repo.Read("BlackBoxWindow.cs");
+    static string Code => Repo.Read("BlackBoxWindow.cs") + Repo.Read("HelpWindow.xaml.cs");
 
     static IEnumerable<(string points, string text)> NumStringPairs() =>
         Regex.Matches(Code, @"GetCorrectNumString\([^,]+,\s*""(\w+)"",\s*""(\w+)""\)").Select(m => (m.Groups[1].Value, m.Groups[2].Value)).Distinct();
 
     static IEnumerable<string> KeysInCode() =>
         Regex.Matches(Code, @"GetString\(""(\w+)""").Select(m => m.Groups[1].Value)
+            .Concat(Regex.Matches(Repo.Read("HelpWindow.xaml"), @"LocalizationProvider\.\w+ID=""(\w+)""").Select(m => m.Groups[1].Value))
             .Concat(NumStringPairs().SelectMany(p => new[] { p.points, p.text }));
 
     [Fact]
@@ -40,8 +41,10 @@ public class LocalizationResourceTests
     }
 
     [Fact]
-    public void NumberStringsHaveAsManyRisingThresholdsAsTexts()
+    public void NumberStringsHaveAsManyRisingThresholdsAsTextsUpToTheLargestBoard()
     {
+        // A level count reaches size x size on the largest board the help window's slider allows.
+        int maxSize = int.Parse(Regex.Match(Repo.Read("HelpWindow.xaml"), @"x:Name=""FieldSizeSlider""[^>]*Maximum=""(\d+)""").Groups[1].Value);
         foreach (string lang in Languages)
         {
             Dictionary<string, string> strings = Strings(lang);
@@ -50,6 +53,7 @@ public class LocalizationResourceTests
                 int[] thresholds = strings[points].Split('|').Select(int.Parse).ToArray();
                 Assert.Equal(thresholds.Length, strings[text].Split('|').Length);
                 Assert.True(thresholds.Zip(thresholds.Skip(1)).All(t => t.First < t.Second), lang + " " + points + " must rise");
+                Assert.True(thresholds.Last() > maxSize * maxSize, lang + " " + points + " must cover " + maxSize * maxSize + " levels");
             }
         }
     }
