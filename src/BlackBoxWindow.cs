@@ -237,7 +237,7 @@ namespace BlackBoxWPF
                 // Records are kept under one subkey per grid size. "MaxPath" is the per-level
                 // points string for the record game and feeds the second value in the record
                 // counter.
-                RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\BlackBox\" + nSize.ToString());
+                RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\BlackBox\" + nSize.ToString());
                 sMaxPoints = (string)key.GetValue("MaxPath", "");
                 key.Close();
             }
@@ -369,7 +369,7 @@ namespace BlackBoxWPF
             {
                 try
                 {
-                    RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\BlackBox\" + nSize.ToString());
+                    RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\BlackBox\" + nSize.ToString());
                     int nMaxPoints = (int)key.GetValue("MaxPoints", 0);
                     int nMaxBalls = (int)key.GetValue("MaxBalls", 0);
                     if (nMaxPoints < nPoints)
@@ -917,7 +917,7 @@ namespace BlackBoxWPF
                 ctrlRecord.CornerCellState = CornerCellStates.None;
                 try
                 {
-                    RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\BlackBox\" + nSize.ToString());
+                    RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\BlackBox\" + nSize.ToString());
                     int nMaxPoints = (int)key.GetValue("MaxPoints", 0);
                     int nMaxBalls = (int)key.GetValue("MaxBalls", 0);
                     if (nMaxPoints < nPoints)
@@ -944,6 +944,7 @@ namespace BlackBoxWPF
                 }
 
                 nBalls = 1;
+                nSteps = 0;
                 nRestBalls = nBalls;
                 nPoints = 0;
                 nPoints += nBalls * (nSize * nSize) + ((nSize * 4) * nBalls);

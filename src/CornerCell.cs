@@ -147,9 +147,9 @@ namespace BlackBoxWPF
             }
             bottomTextBlock.Text = iNumBottom.ToString();
 
-            // Already showing two numbers: animate only when the top value really changes, so
-            // repeated calls with the same number do not replay the bounce.
-            if( CornerCellState == CornerCellStates.TwoText )
+            // Already showing two numbers and loaded: animate only when the top value really
+            // changes, so repeated calls with the same number do not replay the bounce.
+            if( CornerCellState == CornerCellStates.TwoText && stringFrame != null )
             {
                 if( topTextBlock.Text != iNumTop.ToString() )
                 {

@@ -72,7 +72,7 @@ namespace BlackBoxWPF
             {
                 // A hyperlink with its own NavigateUri opens that address; otherwise the localized
                 // HomepageUrl string for the current UI culture is used.
-                if (myHyperlink.NavigateUri.ToString().Length > 0)
+                if (myHyperlink.NavigateUri != null && myHyperlink.NavigateUri.ToString().Length > 0)
                 {
                     Process.Start(myHyperlink.NavigateUri.ToString());
                     return;
