@@ -95,7 +95,7 @@ namespace BlackBoxWPF
         List<ShotInfo> ShotList;
 
         /// <summary>
-        /// Hidden scramble - wait; no.
+        /// Stroke width of a shot path in pixels.
         /// </summary>
         private const double PathThickness = 3;
         /// <summary>
@@ -1186,7 +1186,7 @@ namespace BlackBoxWPF
             Path p = new Path();
             p.Stroke = new SolidColorBrush(color);
             p.Fill = null;
-            p.StrokeThickness = 3;
+            p.StrokeThickness = PathThickness;
             p.HorizontalAlignment = HorizontalAlignment.Left;
             p.VerticalAlignment = VerticalAlignment.Top;
             p.Data = pg;
