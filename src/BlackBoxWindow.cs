@@ -437,7 +437,7 @@ namespace BlackBoxWPF
             {
                 if (cell.si.path != null && cell.si.bCorrect)
                 {
-                    AnimatePath2(cell.si.path, cell.si.color);
+                    AnimatePathDot(cell.si.path, cell.si.color);
                 }
                 if (cell.si.shot != ShotStatus.None)
                 {
@@ -671,7 +671,7 @@ namespace BlackBoxWPF
             if (si.bCorrect)
             {
                 AnimatePath(si.path, si.finishArrow);
-                AnimatePath2(si.path, si.color);
+                AnimatePathDot(si.path, si.color);
             }
             if (cell.si.shot ==ShotStatus.Shot)
             {
@@ -889,7 +889,7 @@ namespace BlackBoxWPF
             {
                 for (int j = 0; j < nFieldSize; j++)
                 {
-                    CreateButton(j, i);
+                    CreateFieldCell(j, i);
                 }
             }
 
@@ -1066,7 +1066,7 @@ namespace BlackBoxWPF
         /// Creates the shot state for one position. Corners are skipped, which is why Field lookups
         /// for them return null.
         /// </summary>
-        private void CreateButton(int a, int b)
+        private void CreateFieldCell(int a, int b)
         {
             if (IsBorderAB(a) && IsBorderAB(b))
             {
@@ -1300,11 +1300,11 @@ namespace BlackBoxWPF
             TranslateTransform tr = new TranslateTransform(0, 0);
             poly.RenderTransform = tr;
 
-            BevelBitmapEffect bb = new BevelBitmapEffect();
-            bb.BevelWidth = 1;
-            bb.Smoothness = 0;
-            bb.Relief = 0.2;
-            poly.BitmapEffect = bb;
+            BevelBitmapEffect bevel = new BevelBitmapEffect();
+            bevel.BevelWidth = 1;
+            bevel.Smoothness = 0;
+            bevel.Relief = 0.2;
+            poly.BitmapEffect = bevel;
 
 
             panel.Children.Add(poly);
@@ -1370,11 +1370,11 @@ namespace BlackBoxWPF
                 Grid.SetColumn(poly, panel.ColumnDefinitions.Count - 1);
             }
 
-            BevelBitmapEffect bb = new BevelBitmapEffect();
-            bb.BevelWidth = 1;
-            bb.Smoothness = 0;
-            bb.Relief = 0.2;
-            poly.BitmapEffect = bb;
+            BevelBitmapEffect bevel = new BevelBitmapEffect();
+            bevel.BevelWidth = 1;
+            bevel.Smoothness = 0;
+            bevel.Relief = 0.2;
+            poly.BitmapEffect = bevel;
 
 
             panel.Children.Add(poly);
@@ -1444,11 +1444,11 @@ namespace BlackBoxWPF
                 Grid.SetColumn(grid, panel.ColumnDefinitions.Count - 1);
             }
 
-            BevelBitmapEffect bb = new BevelBitmapEffect();
-            bb.BevelWidth = 1;
-            bb.Smoothness = 0;
-            bb.Relief = 0.2;
-            poly.BitmapEffect = bb;
+            BevelBitmapEffect bevel = new BevelBitmapEffect();
+            bevel.BevelWidth = 1;
+            bevel.Smoothness = 0;
+            bevel.Relief = 0.2;
+            poly.BitmapEffect = bevel;
 
 
             return poly;
@@ -1490,7 +1490,7 @@ namespace BlackBoxWPF
                 if (si.bCorrect && (!bWasCorrect || (i2 != i1)))
                 {
                     AnimatePath(si.path, null);
-                    AnimatePath2(si.path, si.color);
+                    AnimatePathDot(si.path, si.color);
                 }
                 if (si.startArrow != null)
                 {
@@ -1582,7 +1582,7 @@ namespace BlackBoxWPF
         /// from the ellipse's Loaded event because it must be in the visual tree before it can be
         /// animated.
         /// </summary>
-        void AnimatePath2(Path path, Color color)
+        void AnimatePathDot(Path path, Color color)
         {
             if (path == null)
             {
