@@ -1237,8 +1237,7 @@ namespace BlackBoxWPF
         /// </summary>
         private Shape AddArrow(Button btn, PointInt pos, Color color, bool isExit)
         {
-            object oj = btn.Template.FindName("Grid", btn);
-            Grid panel = oj as Grid;
+            Grid panel = btn.Template.FindName("Grid", btn) as Grid;
 
             Polygon poly = new Polygon();
             poly.Points = new PointCollection();
@@ -1313,8 +1312,7 @@ namespace BlackBoxWPF
 
         private Shape AddReturnArrow(Button btn, PointInt pos, Color color)
         {
-            object oj = btn.Template.FindName("Grid", btn);
-            Grid panel = oj as Grid;
+            Grid panel = btn.Template.FindName("Grid", btn) as Grid;
 
             Polygon poly = new Polygon();
             poly.Points = new PointCollection();
@@ -1383,8 +1381,7 @@ namespace BlackBoxWPF
 
         private Shape AddBlackBox(Button btn, PointInt pos, Color color)
         {
-            object oj = btn.Template.FindName("Grid", btn);
-            Grid panel = oj as Grid;
+            Grid panel = btn.Template.FindName("Grid", btn) as Grid;
 
             Polygon poly = new Polygon();
             poly.Points = new PointCollection();
