@@ -1231,7 +1231,7 @@ namespace BlackBoxWPF
 
         /// <summary>
         /// The polygon is stretched uniformly, so the 10-unit template only gives the shape. It is
-        /// mirrored with ddd - x or transposed to point into or out of the box on each side. Every
+        /// mirrored with nShapeSize - x or transposed to point into or out of the box on each side. Every
         /// arrow gets its own row or column, so several markers in one border cell stack instead of
         /// overlapping.
         /// </summary>
@@ -1247,25 +1247,25 @@ namespace BlackBoxWPF
             poly.Fill = new SolidColorBrush(color);
             poly.Stretch = Stretch.Uniform;
 
-            int[] ddya = { 0, 3, 6, 4, 4, 2, 2, 0 };
-            int[] ddxa = { 5, 0, 5, 5, 10, 10, 5, 5 };
-            int ddd = 10;
+            int[] aShapeY = { 0, 3, 6, 4, 4, 2, 2, 0 };
+            int[] aShapeX = { 5, 0, 5, 5, 10, 10, 5, 5 };
+            int nShapeSize = 10;
             if (IsBorderAB(pos.X))
             {
                 // The entry arrow points inward and the exit arrow points outward, so the
                 // mirroring flips with isExit depending on which side the cell is on.
                 if (pos.X == 0 && !isExit || pos.X != 0 && isExit == true)
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddd - ddxa[i], ddya[i]));
+                        poly.Points.Add(new Point(nShapeSize - aShapeX[i], aShapeY[i]));
                     }
                 }
                 else
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddxa[i], ddya[i]));
+                        poly.Points.Add(new Point(aShapeX[i], aShapeY[i]));
                     }
                 }
                 poly.VerticalAlignment = VerticalAlignment.Center;
@@ -1277,16 +1277,16 @@ namespace BlackBoxWPF
             {
                 if (pos.Y == 0 && !isExit || pos.Y != 0 && isExit == true)
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddya[i], ddd - ddxa[i]));
+                        poly.Points.Add(new Point(aShapeY[i], nShapeSize - aShapeX[i]));
                     }
                 }
                 else
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddya[i], ddxa[i]));
+                        poly.Points.Add(new Point(aShapeY[i], aShapeX[i]));
                     }
                 }
                 poly.VerticalAlignment = pos.Y == 0 ? VerticalAlignment.Bottom : VerticalAlignment.Top;
@@ -1322,23 +1322,23 @@ namespace BlackBoxWPF
             poly.Fill = new SolidColorBrush(color);
             poly.Stretch = Stretch.Uniform;
 
-            int[] ddya = { 0, 2, 4, 3, 3, 6, 6, 8, 8, 1, 1, 0 };
-            int[] ddxa = { 5, 0, 5, 5, 7, 7, 1, 1, 10, 10, 5, 5 };
-            int ddd = 10;
+            int[] aShapeY = { 0, 2, 4, 3, 3, 6, 6, 8, 8, 1, 1, 0 };
+            int[] aShapeX = { 5, 0, 5, 5, 7, 7, 1, 1, 10, 10, 5, 5 };
+            int nShapeSize = 10;
             if (IsBorderAB(pos.X))
             {
                 if (pos.X == 0)
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddxa[i], ddya[i]));
+                        poly.Points.Add(new Point(aShapeX[i], aShapeY[i]));
                     }
                 }
                 else
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddd - ddxa[i], ddya[i]));
+                        poly.Points.Add(new Point(nShapeSize - aShapeX[i], aShapeY[i]));
                     }
                 }
                 poly.VerticalAlignment = VerticalAlignment.Center;
@@ -1350,16 +1350,16 @@ namespace BlackBoxWPF
             {
                 if (pos.Y == 0)
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddya[i], ddxa[i]));
+                        poly.Points.Add(new Point(aShapeY[i], aShapeX[i]));
                     }
                 }
                 else
                 {
-                    for (int i = 0; i < ddya.Length; i++)
+                    for (int i = 0; i < aShapeY.Length; i++)
                     {
-                        poly.Points.Add(new Point(ddya[i], ddd - ddxa[i]));
+                        poly.Points.Add(new Point(aShapeY[i], nShapeSize - aShapeX[i]));
                     }
                 }
                 poly.VerticalAlignment = pos.Y == 0 ? VerticalAlignment.Bottom : VerticalAlignment.Top;
@@ -1393,11 +1393,11 @@ namespace BlackBoxWPF
             poly.MinWidth = 4;
             poly.MinHeight = 4;
 
-            int[] ddya = { 0, 4, 4, 0, 0 };
-            int[] ddxa = { 0, 0, 4, 4, 0 };
-            for (int i = 0; i < ddya.Length; i++)
+            int[] aShapeY = { 0, 4, 4, 0, 0 };
+            int[] aShapeX = { 0, 0, 4, 4, 0 };
+            for (int i = 0; i < aShapeY.Length; i++)
             {
-                poly.Points.Add(new Point(ddxa[i], ddya[i]));
+                poly.Points.Add(new Point(aShapeX[i], aShapeY[i]));
             }
 
             // The 1:5:1 star grid keeps the square in the middle 5/7 of its slot on both axes.
