@@ -1231,9 +1231,9 @@ namespace BlackBoxWPF
 
         /// <summary>
         /// The polygon is stretched uniformly, so the 10-unit template only gives the shape. It is
-        /// mirrored with nShapeSize - x or transposed to point into or out of the box on each side. Every
-        /// arrow gets its own row or column, so several markers in one border cell stack instead of
-        /// overlapping.
+        /// mirrored with nShapeSize - x or transposed to point into or out of the box on each side.
+        /// Every arrow gets its own row or column, so several markers in one border cell stack
+        /// instead of overlapping.
         /// </summary>
         private Shape AddArrow(Button btn, PointInt pos, Color color, bool isExit)
         {
