@@ -585,10 +585,10 @@ namespace BlackBoxWPF
             nPoints -= nBalls;
 
             //result.points - путь
-            BlackBoxCore.FireResult resultClone = bbb.Fire(x, y);
+            BlackBoxCore.FireResult resultGuess = bbb.Fire(x, y);
             if (bDrawSolution)
             {
-                resultClone = result;
+                resultGuess = result;
             }
 
             ShotInfo si = new ShotInfo();
@@ -605,9 +605,9 @@ namespace BlackBoxWPF
 
             // Correct when the guess sends the ray out at the same place as the hidden box,
             // including the absorbed (-1, -1) and returned cases.
-            si.bCorrect = p1.IsTheSame(resultClone.ballpoint);
+            si.bCorrect = p1.IsTheSame(resultGuess.ballpoint);
 
-            si.path = CreatePath(resultClone.points, si.color);
+            si.path = CreatePath(resultGuess.points, si.color);
             if (si.path != null)
             {
                 // Paths of wrong guesses are kept but hidden so RecalculateShots can show them
